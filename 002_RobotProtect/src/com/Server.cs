@@ -283,12 +283,12 @@ namespace com
                     }
                     else if (serverCL.RecLen > 0 && serverCL.RecStatus == 2)
                     {
-                        serverCL.RecMsg.Write(serverCL.buffer, pos, serverCL.RecLen);
+                        serverCL.RecMsg.Write(serverCL.buffer, pos, 4 - serverCL.RecLen);
                         ByteArray tempba2 = new ByteArray(serverCL.RecMsg);
                         length = tempba2.ReadInt();
                         #region 脟氓禄禄脌脿虏
                         serverCL.RecMsg = new MemoryStream();
-                        pos = pos + serverCL.RecLen;
+                        pos = pos + 4 - serverCL.RecLen;
                         serverCL.RecLen = 0;
                         serverCL.RecStatus = 0;
                         #endregion
@@ -312,7 +312,7 @@ namespace com
                         break;
                     }
                     int leftlen = dataLen - pos;
-                    if (leftlen <= 0)
+                    if (leftlen <= 0 && length == 0)
                     {
                         break;
                     }

@@ -1,0 +1,7 @@
+namespace Publish.Module
+{
+    public class SiteIndustry
+    {
+        public SiteIndustry() { }
+    }
+}
