@@ -14,9 +14,8 @@ namespace RobotProtect
                 {
                     Process.WebProcess.Process(line);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
-                    string temp = ex.ToString();
                 }
             }
         }

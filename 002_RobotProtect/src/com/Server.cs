@@ -214,7 +214,7 @@ namespace com
             Socket client = (Socket)ar.AsyncState;
             try
             {
-                int sentBytes = client.EndSend(ar);
+                client.EndSend(ar);
             }
             catch
             {
@@ -253,7 +253,7 @@ namespace com
                         if (rcvMsg.Contains("<policy-file-request/>"))
                         {
                             byte[] bytes = Encoding.UTF8.GetBytes(policyStr.ToCharArray());
-                            int result = serverCL.Sock.Send(bytes, bytes.Length,
+                            serverCL.Sock.Send(bytes, bytes.Length,
                               SocketFlags.None);
                             removeCl(serverCL.UserEP);
                             return;
@@ -342,9 +342,8 @@ namespace com
                 serverCL.buffer = new byte[1024];
                 serverCL.Sock.BeginReceive(serverCL.buffer, 0, serverCL.buffer.Length, SocketFlags.None, new AsyncCallback(ReceiveData), serverCL.Sock);
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
-                string temp = ex.ToString();
             }
         }
         #endregion

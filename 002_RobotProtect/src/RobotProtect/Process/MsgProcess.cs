@@ -20,9 +20,8 @@ namespace RobotProtect.Process
                         break;
                 }
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
-                string temp = ex.ToString();
             }
         }
     }
