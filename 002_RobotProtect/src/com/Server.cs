@@ -252,7 +252,7 @@ namespace com
                         string rcvMsg = System.Text.Encoding.UTF8.GetString(serverCL.buffer, 0, dataLen - 1);
                         if (rcvMsg.Contains("<policy-file-request/>"))
                         {
-                            byte[] bytes = Encoding.UTF8.GetBytes(policyStr.ToCharArray());
+                            byte[] bytes = Encoding.UTF8.GetBytes(policyStr);
                             serverCL.Sock.Send(bytes, bytes.Length,
                               SocketFlags.None);
                             removeCl(serverCL.UserEP);
